@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour of its own.
+/// </summary>
+public class nameson : MonoBehaviour {
+
+void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

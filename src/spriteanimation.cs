@@ -1,0 +1,134 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Scrolls the texture offset to step through sprite frames; anims holds the frame count of each
+/// animation.
+/// </summary>
+public class spriteanimation : MonoBehaviour {
+	
+	
+	
+	public int[] anims;
+	
+	public int length;
+	
+	
+
+	public float step=0.01f;
+	
+	public float delta;
+	
+	public float deltatime;
+	
+	public int breakanim;
+	
+	public int startanim;
+	
+	
+	public bool Loop;
+	
+	public int currentanim;
+	
+	private float x;
+
+	public float maxanim;
+	
+	public int skipframe;
+	
+	private int time;
+	
+	
+	
+	// Use this for initialization
+	void Start () {
+		
+		Debug.Log("Started Animscript");
+		// length becomes the total frame count of all animations.
+		for (int i=0; i<anims.Length; i++)
+		{
+			Debug.Log("animationcount");
+			length+=anims[i];
+		}
+		
+		Debug.Log("counting delta");
+	}
+	
+	/// <summary>
+	/// Setting breakanim to 1 and waiting a frame stops any running loop before this one resets the
+	/// flag and starts.
+	/// </summary>
+	public IEnumerator PlayAnim(int num, bool loop)
+	{
+		Debug.Log("starting newanim");
+		breakanim=1;
+		yield return new WaitForEndOfFrame();
+		
+		
+		
+		Debug.Log("Animated");
+		breakanim=0;
+		if (loop)
+		{
+			while(true)
+			{
+				// A looping animation advances one frame per rendered frame; a one-shot animation
+				// advances every 0.05 seconds.
+				for (int x=0;x<anims[num];x++)
+				{
+
+				if (breakanim==1)
+				{
+					break;
+				}
+
+
+				
+					renderer.material.mainTextureOffset=new Vector2(x, 1);
+				
+					yield return new WaitForEndOfFrame();
+				}
+				if (breakanim==1)
+				{
+					break;
+				}
+			}
+		}
+		else
+		{
+			for (int x=0;x<anims[num];x++)
+			{
+				if (breakanim==1)
+				{
+					break;
+				}
+			      renderer.material.mainTextureOffset=new Vector2(x, 1);
+				
+				yield return new WaitForSeconds(0.05f);
+			}
+		}
+	}
+	
+	// Update is called once per frame
+	void FixedUpdate () {
+		
+		// Every skipframe+1 fixed steps the offset moves by step and wraps to 0 after passing
+		// maxanim.
+		if (time>=skipframe)
+		{
+		if (x<maxanim)
+		{
+			x+=step;
+		}
+		else
+		{
+			x=0;
+		}
+		renderer.material.mainTextureOffset=new Vector2(x, 1);
+		time=0;
+		}
+
+		time+=1;
+	}
+	
+}
