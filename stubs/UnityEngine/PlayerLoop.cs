@@ -93,7 +93,8 @@ namespace UnityEngine {
 			try {
 				m.Invoke(target, args);
 			} catch (TargetInvocationException e) {
-				Console.WriteLine(e.InnerException.GetType().Name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace);
+				Exception inner = e.InnerException;
+				Console.WriteLine(inner.GetType().Name + ": " + inner.Message + "\n" + inner.StackTrace.Split('\n')[0]);
 			}
 		}
 	}
