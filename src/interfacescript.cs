@@ -23,25 +23,25 @@ public class interfacescript : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Only the shown code uses money. It starts at 0 and is never loaded from PlayerPrefs.
+	/// Only the shown code uses money. It is loaded from PlayerPrefs on each Upgrade.
 	/// </summary>
 	int money;
 	
 	public void Upgrade(string name){ //name is name of the upgrade (in playerprefs)
+			money = PlayerPrefs.GetInt("money");
 			// Price is level*200 + 200, for example 600 at level 2.
 			if(money>=PlayerPrefs.GetInt(name)*200+200){ //we have enogh money?
-				PlayerPrefs.SetInt(name,PlayerPrefs.GetInt(name)+1); //upgrade!
-				PlayerPrefs.SetInt(name,money-200-PlayerPrefs.GetInt(name)*200);
+				PlayerPrefs.SetInt("money",money-200-PlayerPrefs.GetInt(name)*200);
 				money = money-PlayerPrefs.GetInt(name)*200-200;
-				PlayerPrefs.SetInt (name, PlayerPrefs.GetInt(name)+1);
+				PlayerPrefs.SetInt (name, PlayerPrefs.GetInt(name)+1); //upgrade!
 			}
 
 		}
 	
 	public string GetUpgradeInfo(string UpgradeName){ //information
 		string name;
-		// Joins the name, the level and level*200 with no separator.
-		name = UpgradeName+" "+PlayerPrefs.GetInt(UpgradeName)+PlayerPrefs.GetInt(UpgradeName)*200;
+		// Joins the name, the level and level*200 with spaces between them.
+		name = UpgradeName+" "+PlayerPrefs.GetInt(UpgradeName)+" "+PlayerPrefs.GetInt(UpgradeName)*200;
 		return name;
 	}
 	

@@ -17,8 +17,6 @@ public class mobhealth : MonoBehaviour {
 	
 	void Start () {
 		Debug.Log("Adding");
-		// Added here, and again on the first physics step, so each mob appears twice in the list.
-		GameObject.Find("chatsystem(Clone)").GetComponent<ObjectManager>().objects.Add(gameObject); //adding to system
 	
 	}
 	

@@ -36,13 +36,14 @@ class playeruchet : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// i is one-based, and texts is not shortened here, so tags after the removed player pair with
-	/// the wrong player.
+	/// i is one-based; the player's name and tag go with it, so later tags keep their players.
 	/// </summary>
 	public void DeletePlayer(int i)
 	{
 		players.RemoveAt(i-1);
 		names.RemoveAt(i-1);
+		Network.Destroy(texts[i-1]);
+		texts.RemoveAt(i-1);
 
 		for (int a=0;a<players.Count;a++)
 		{

@@ -13,7 +13,7 @@ namespace UnityEngine {
 	public class GUI {
 		public delegate void WindowFunction(int id);
 
-		static List<string> drawing = new List<string>(), drawn = new List<string>();
+		static List<string> drawing = new List<string>();
 		static HashSet<string> clicks = new HashSet<string>(), clicked = new HashSet<string>();
 		static Dictionary<int, string> typing = new Dictionary<int, string>(), typed = new Dictionary<int, string>();
 		static int fields;
@@ -23,10 +23,9 @@ namespace UnityEngine {
 		/// <summary>For the host: in the next frame text field n returns this text.</summary>
 		public static void Type(int n, string text) { typing[n] = text; }
 		/// <summary>For the host: what the last frame drew, a line each.</summary>
-		public static IEnumerable<string> Drawn() { return drawn; }
+		public static IEnumerable<string> Drawn() { return drawing; }
 
 		internal static void NextFrame() {
-			drawn = drawing;
 			drawing = new List<string>();
 			clicked = clicks;
 			clicks = new HashSet<string>();
