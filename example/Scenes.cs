@@ -132,8 +132,8 @@ public static class Scenes {
 		control.right = Make("right", ship, 1, 0, 0, 1).transform;
 		Engines(ship, out control.engine1, out control.engine2);
 		control.chara = chara;
-		control.MaximalSpeed = 0.6f;
-		control.Acceleration = 0.05f;
+		control.MaximalSpeed = 0.5f;
+		control.Acceleration = 0.0625f;
 		control.explosion = explosion;
 
 		plasmagun.bullet = plasma;
@@ -265,8 +265,8 @@ public static class Scenes {
 		GameObject aim = Make("aim", player, 0, 0, 2, 1);
 		control.aim = aim.transform;
 		control.chara = chara;
-		control.MaximalSpeed = 0.6f;
-		control.Acceleration = 0.05f;
+		control.MaximalSpeed = 0.5f;
+		control.Acceleration = 0.0625f;
 		control.RotationSpeed = 2;
 		Engines(player, out control.engine1, out control.engine2);
 		Shoot gun = aim.AddComponent<Shoot>();

@@ -33,6 +33,10 @@ static class Play {
 		return GameObject.Find(name).GetComponent<T>();
 	}
 
+	public static GameObject Child(GameObject parent, string name) {
+		return parent.transform.children.Find(t => t.name == name).gameObject;
+	}
+
 	public static int Count(string name) {
 		return PlayerLoop.All<Transform>().Count(t => t.name == name);
 	}
@@ -50,8 +54,8 @@ static class Play {
 	}
 
 	/// <summary>Hosts from the connection menu on a free port and gives the host's ship, its shield charged.</summary>
-	public static GameObject Host(string name, int frames = 100) {
-		Start("connect");
+	public static GameObject Host(string name, int frames = 110, params string[] prefs) {
+		Start("connect", prefs);
 		GUI.Type(1, FreePort().ToString());
 		GUI.Type(2, name);
 		GUI.Click("Start Server");
