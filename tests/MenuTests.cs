@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1, 2 and 4 on one peer: hosting, the connection menu's fields, upgrades.</summary>
+/// <summary>Jobs 1, 2, 4 and 5 on one peer: hosting, the connection menu's fields, upgrades, chat.</summary>
 public class MenuTests {
 	[Fact]
 	public void HostingFromTheConnectionMenuSpawnsShipAndChatUntilDisconnect() {
@@ -129,5 +129,29 @@ public class MenuTests {
 		Assert.Equal(100, PlayerPrefs.GetInt("money"));
 		Assert.Equal(2, PlayerPrefs.GetInt("laser"));
 		Assert.Equal("laser 2 400", main.GetUpgradeInfo("laser"));
+	}
+
+	[Fact]
+	public void ChatAddsNamedLinesNewestFirstKeepsFiveAndSkipsEmptyText() {
+		Play.Start("single", "name=Ann");
+		chatscript chat = Play.Find<chatscript>("chatsystem(Clone)");
+		GUI.Type(0, "one");
+		GUI.Click("Send");
+		Play.Frames(1);
+		GUI.Type(0, "two");
+		Input.Tap(KeyCode.Tab);
+		Play.Frames(2);
+		Assert.Equal(new[] { "Ann: two", "Ann: one", "", "", "" }, chat.chat);
+		Assert.True(Play.Shows("label: Ann: two"));
+		GUI.Click("Send");
+		Input.Tap(KeyCode.Tab);
+		Play.Frames(2);
+		Assert.Equal("Ann: two", chat.chat[0]);
+		for (int i = 3; i <= 6; i++) {
+			GUI.Type(0, "m" + i);
+			GUI.Click("Send");
+			Play.Frames(1);
+		}
+		Assert.Equal(new[] { "Ann: m6", "Ann: m5", "Ann: m4", "Ann: m3", "Ann: two" }, chat.chat);
 	}
 }

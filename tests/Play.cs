@@ -53,9 +53,10 @@ static class Play {
 		return port;
 	}
 
-	/// <summary>Hosts from the connection menu on a free port and gives the host's ship, its shield charged.</summary>
+	/// <summary>Hosts from the connection menu on a free port, with no waves of bots, and gives the host's ship, its shield charged.</summary>
 	public static GameObject Host(string name, int frames = 110, params string[] prefs) {
 		Start("connect", prefs);
+		Find<RandomEventScript>("Events").enabled = false;
 		GUI.Type(1, FreePort().ToString());
 		GUI.Type(2, name);
 		GUI.Click("Start Server");
