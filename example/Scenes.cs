@@ -1,5 +1,6 @@
 // The host's part: builds in code the prefabs and the two levels that the engine's scene files
 // would hold. Art is left out: a Renderer is only a flag.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class Scenes {
@@ -196,6 +197,14 @@ public static class Scenes {
 		return g;
 	}
 
+	/// <summary>Hands a menu the camera, the spawn point, the prefabs, a connection limit and the port, where it has the field.</summary>
+	static void Hand(MonoBehaviour menu, GameObject camera, Transform spawn) {
+		var values = new Dictionary<string, object> {
+			{ "camera", camera }, { "spawnpoint", spawn }, { "player", ship }, { "chat", chatsystem }, { "num", 8 }, { "connectPort", 25001 }
+		};
+		foreach (var pair in values) menu.GetType().GetField(pair.Key)?.SetValue(menu, pair.Value);
+	}
+
 	/// <summary>Level 0: the arena, with the menu given on the command line.</summary>
 	static void Arena(string menu) {
 		GameObject camera = Make("Camera", null, 0, 30, -20, 1);
@@ -203,12 +212,7 @@ public static class Scenes {
 		Transform spawn = new GameObject("spawn point").transform;
 		if (menu == "buttons") {
 			GameObject ui = new GameObject("Interface");
-			interfacescript main = ui.AddComponent<interfacescript>();
-			main.camera = camera;
-			main.spawnpoint = spawn;
-			main.player = ship;
-			main.chat = chatsystem;
-			main.num = 8;
+			Hand(ui.AddComponent<interfacescript>(), camera, spawn);
 			buttonsystem12 buttons = ui.AddComponent<buttonsystem12>();
 			menubutton_startServer start = ui.AddComponent<menubutton_startServer>();
 			start.label = "Start server";
@@ -220,21 +224,9 @@ public static class Scenes {
 			join.rect = new Rect(40, 50, 20, 5);
 			buttons.button = new menubutton[] { start, join };
 		} else if (menu == "upgrade") {
-			upgrademenu up = new GameObject("Menu").AddComponent<upgrademenu>();
-			up.camera = camera;
-			up.spawnpoint = spawn;
-			up.player = ship;
-			up.chat = chatsystem;
-			up.num = 8;
-			up.connectPort = 25001;
+			Hand(new GameObject("Menu").AddComponent<upgrademenu>(), camera, spawn);
 		} else {
-			Connect connect = new GameObject("Menu").AddComponent<Connect>();
-			connect.camera = camera;
-			connect.spawnpoint = spawn;
-			connect.player = ship;
-			connect.chat = chatsystem;
-			connect.num = 8;
-			connect.connectPort = 25001;
+			Hand(new GameObject("Menu").AddComponent<Connect>(), camera, spawn);
 		}
 		Text("xcoordtext");
 		Text("energtext");
