@@ -33,7 +33,7 @@ public class interfacescript : MonoBehaviour
 			if(money>=PlayerPrefs.GetInt(name)*200+200){ //we have enogh money?
 				PlayerPrefs.SetInt("money",money-200-PlayerPrefs.GetInt(name)*200);
 				money = money-PlayerPrefs.GetInt(name)*200-200;
-				PlayerPrefs.SetInt (name, PlayerPrefs.GetInt(name)+1); //upgrade!
+				PlayerPrefs.SetInt (name, PlayerPrefs.GetInt(name)+1);
 			}
 
 		}
