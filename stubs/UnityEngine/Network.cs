@@ -58,7 +58,7 @@ namespace UnityEngine {
 			public string prefab;
 			public Vector3 position;
 			public Quaternion rotation;
-			public int group, owner, view;
+			public int owner, view;
 		}
 
 		static readonly ConcurrentQueue<Action> inbox = new ConcurrentQueue<Action>();
@@ -131,7 +131,7 @@ namespace UnityEngine {
 
 		/// <summary>Makes the clone on every peer, owned by the caller.</summary>
 		public static Object Instantiate(Object prefab, Vector3 position, Quaternion rotation, int group) {
-			var s = new Spawned { prefab = prefab.name, position = position, rotation = rotation, group = group, owner = me, view = me * 10000000 + (lastView += 16) };
+			var s = new Spawned { prefab = prefab.name, position = position, rotation = rotation, owner = me, view = me * 10000000 + (lastView += 16) };
 			GameObject g = Spawn(s, prefab);
 			SendAll(null, w => WriteSpawn(w, s));
 			return g;
@@ -145,7 +145,7 @@ namespace UnityEngine {
 			}
 			int id = v.viewID;
 			Kill(id);
-			SendAll(null, w => { w.Write('D'); w.Write(id); });
+			SendAll(null, w => WriteDestroy(w, id));
 		}
 
 		/// <summary>Drops what the server keeps to replay for that player.</summary>
@@ -208,7 +208,7 @@ namespace UnityEngine {
 						break;
 					case 'D':
 						int view = r.ReadInt32();
-						Post(peer, () => { Kill(view); SendAll(peer, w => { w.Write('D'); w.Write(view); }); });
+						Post(peer, () => { Kill(view); SendAll(peer, w => WriteDestroy(w, view)); });
 						break;
 					case 'R':
 						int target = r.ReadInt32();
@@ -327,15 +327,20 @@ namespace UnityEngine {
 			w.Write(s.prefab);
 			WriteVector(w, s.position);
 			w.Write(s.rotation.x); w.Write(s.rotation.y); w.Write(s.rotation.z); w.Write(s.rotation.w);
-			w.Write(s.group); w.Write(s.owner); w.Write(s.view);
+			w.Write(s.owner); w.Write(s.view);
 		}
 
 		static Spawned ReadSpawn(BinaryReader r) {
 			return new Spawned {
 				prefab = r.ReadString(), position = ReadVector(r),
 				rotation = new Quaternion(r.ReadSingle(), r.ReadSingle(), r.ReadSingle(), r.ReadSingle()),
-				group = r.ReadInt32(), owner = r.ReadInt32(), view = r.ReadInt32()
+				owner = r.ReadInt32(), view = r.ReadInt32()
 			};
+		}
+
+		static void WriteDestroy(BinaryWriter w, int view) {
+			w.Write('D');
+			w.Write(view);
 		}
 
 		/// <summary>Arguments are int, float, string and Vector3.</summary>
