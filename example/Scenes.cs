@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static class Scenes {
 
-	public static GameObject ship, chatsystem, plasma, mine, explosion, award, turretBot, ghostBot, turretBullet, asteroid, nameTag, bullet;
+	public static GameObject ship, chatsystem, plasma, mine, explosion, blast, award, turretBot, ghostBot, turretBullet, asteroid, nameTag, bullet;
 
 	/// <summary>Starts afresh with level 0 and the menu given (connect, upgrade, buttons), or level 1 for single.</summary>
 	public static void Start(string menu) {
@@ -39,16 +39,11 @@ public static class Scenes {
 		chatsystem.AddComponent<ObjectManager>();
 		chatsystem.AddComponent<chatscript>();
 
-		explosion = new GameObject("explosion");
+		explosion = Effect("explosion");
 		explosionscript e = explosion.AddComponent<explosionscript>();
 		e.range = 5;
 		e.damage = 20;
-		explosion.AddComponent<Renderer>();
-		spriteanimation sprite = explosion.AddComponent<spriteanimation>();
-		sprite.anims = new[] { 4, 8 };
-		sprite.step = 0.25f;
-		sprite.maxanim = 1;
-		sprite.skipframe = 2;
+		blast = Effect("explosion effect");
 
 		award = new GameObject("award text");
 		award.AddComponent<TextMesh>().text = "+10$";
@@ -81,8 +76,20 @@ public static class Scenes {
 		ghostBot = Bot("ghost bot", true);
 		Ship();
 
-		foreach (GameObject p in new[] { chatsystem, explosion, award, plasma, mine, bullet, turretBullet, asteroid, nameTag, turretBot, ghostBot, ship })
+		foreach (GameObject p in new[] { chatsystem, explosion, blast, award, plasma, mine, bullet, turretBullet, asteroid, nameTag, turretBot, ghostBot, ship })
 			PlayerLoop.Prefab(p);
+	}
+
+	/// <summary>The explosion's effect alone: a sprite that scrolls.</summary>
+	static GameObject Effect(string name) {
+		GameObject g = new GameObject(name);
+		g.AddComponent<Renderer>();
+		spriteanimation sprite = g.AddComponent<spriteanimation>();
+		sprite.anims = new[] { 4, 8 };
+		sprite.step = 0.25f;
+		sprite.maxanim = 1;
+		sprite.skipframe = 2;
+		return g;
 	}
 
 	/// <summary>A mob in its energy field, with a turret that sweeps all round; a ghost's turret leads it to the target.</summary>
@@ -97,14 +104,7 @@ public static class Scenes {
 		field.AddComponent<Collider>();
 		field.AddComponent<Renderer>();
 		mob.pole = field.AddComponent<energyfield>();
-		GameObject turret = Make("turret", bot, 0, 0, 0, 1);
-		turretscript gun = turret.AddComponent<turretscript>();
-		gun.maxangle1 = 359;
-		gun.maxangle2 = 1;
-		gun.angle = 2;
-		gun.Aim = Make("Aim", turret, 0, 0, 0.5f, 1).transform;
-		gun.Aim2 = Make("Aim2", turret, 0, 0, 3, 1).transform;
-		gun.Bullet = turretBullet;
+		turretscript gun = Turret(bot);
 		if (ghost) {
 			GhostAI ai = bot.AddComponent<GhostAI>();
 			ai.speed = 0.1f;
@@ -112,6 +112,19 @@ public static class Scenes {
 			gun.father = bot;
 		}
 		return bot;
+	}
+
+	/// <summary>A turret that sweeps all round, firing the turret bullet from ahead of its body.</summary>
+	static turretscript Turret(GameObject body) {
+		GameObject turret = Make("turret", body, 0, 0, 0, 1);
+		turretscript gun = turret.AddComponent<turretscript>();
+		gun.maxangle1 = 359;
+		gun.maxangle2 = 1;
+		gun.angle = 2;
+		gun.Aim = Make("Aim", turret, 0, 0, 0.5f, 1).transform;
+		gun.Aim2 = Make("Aim2", turret, 0, 0, 3, 1).transform;
+		gun.Bullet = turretBullet;
+		return gun;
 	}
 
 	static void Ship() {
@@ -159,7 +172,7 @@ public static class Scenes {
 		label.AddComponent<NetworkView>();
 		label.AddComponent<PlayerNameLabel>();
 
-		Lives(ship, life);
+		Lives(ship, life, explosion);
 		life.player = life.online = true;
 		GameObject glow = Make("glow", ship, 0, 0, 0, 1);
 		glow.AddComponent<GlowPlaneOrient>();
@@ -185,9 +198,9 @@ public static class Scenes {
 		engine2.AddComponent<Renderer>();
 	}
 
-	static void Lives(GameObject owner, health life) {
+	static void Lives(GameObject owner, health life, GameObject blown) {
 		life.hp = 900;
-		life.explosion = explosion;
+		life.explosion = blown;
 		life.text = Make("lives", owner, 0, 1, 0, 1).AddComponent<TextMesh>();
 	}
 
@@ -242,7 +255,7 @@ public static class Scenes {
 		hazards.maxstage = 1;
 	}
 
-	/// <summary>Level 1: one ship against one turret, offline.</summary>
+	/// <summary>Level 1: one ship against one turret, offline; its explosions are the effect alone.</summary>
 	static void Single() {
 		GameObject camera = Make("Camera", null, 0, 30, -20, 1);
 		camera.AddComponent<Camera>();
@@ -261,10 +274,11 @@ public static class Scenes {
 		control.Acceleration = 0.0625f;
 		control.RotationSpeed = 2;
 		Engines(player, out control.engine1, out control.engine2);
-		Shoot gun = aim.AddComponent<Shoot>();
+		// The gun sits beside the aim, so its shots pass the turret's, which come straight at the ship.
+		Shoot gun = Make("gun", player, 0.5f, 0, 2, 1).AddComponent<Shoot>();
 		gun.bullet = bullet;
 		gun.player = player.transform;
-		Lives(player, life);
+		Lives(player, life, blast);
 		life.player = true;
 		life.energ = Shield(player).GetComponent<Energy>();
 		life.energ.text = Text("energtext").guiText;
@@ -272,10 +286,13 @@ public static class Scenes {
 		Text("hp").AddComponent<guihealth>().plhp = life;
 		Text("kills").AddComponent<killcounter>();
 
-		var bot = (GameObject)Object.Instantiate(turretBot, new Vector3(0, 0, 24), Quaternion.identity);
+		GameObject bot = Make("turret bot", null, 0, 0, 24, 2);
+		bot.AddComponent<NetworkView>();
+		bot.AddComponent<Collider>();
 		health botlife = bot.AddComponent<health>();
 		botlife.hp = 3;
-		botlife.explosion = explosion;
+		botlife.explosion = blast;
 		botlife.text = bot.AddComponent<TextMesh>();
+		Turret(bot);
 	}
 }

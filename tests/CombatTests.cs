@@ -72,12 +72,19 @@ public class CombatTests {
 	}
 
 	[Fact]
-	public void SinglePlayerBulletsTakeHpFromWhatTheyHit() {
+	public void SinglePlayerBulletsTakeHpFromWhatTheyHitAndShootTheTurretDownWithNoScriptThrowing() {
 		Play.Start("single");
-		health bot = Play.Find<health>("turret bot(Clone)");
-		Fire("Fire1", 80);
-		Assert.Equal(2, bot.hp);
-		Assert.Equal(0, Play.Count("bullet(Clone)"));
+		health bot = Play.Find<health>("turret bot");
+		string printed = Play.Printed(() => {
+			Fire("Fire1", 80);
+			Assert.Equal(2, bot.hp);
+			Assert.Equal(0, Play.Count("bullet(Clone)"));
+			for (int i = 0; i < 5; i++) Fire("Fire1", 21);
+			Play.Frames(60);
+		});
+		Assert.True(bot == null);
+		Assert.Equal(1, Play.Count("explosion effect(Clone)"));
+		Assert.DoesNotContain("Exception", printed);
 	}
 
 	[Fact]

@@ -64,6 +64,19 @@ static class Play {
 		return GameObject.Find("ship(Clone)");
 	}
 
+	/// <summary>What is printed, the scripts' exceptions among it, while this runs.</summary>
+	public static string Printed(Action run) {
+		TextWriter console = Console.Out;
+		var printed = new StringWriter();
+		Console.SetOut(printed);
+		try {
+			run();
+		} finally {
+			Console.SetOut(console);
+		}
+		return printed.ToString();
+	}
+
 	/// <summary>Runs frames, a little apart, until done or after some seconds.</summary>
 	public static bool Until(Func<bool> done, double seconds = 20) {
 		var clock = Stopwatch.StartNew();

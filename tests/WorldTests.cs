@@ -7,7 +7,7 @@ public class WorldTests {
 	[Fact]
 	public void TheTurretSweepsFindsTheShipByItsRayAimsAndFiresEachReload() {
 		Play.Start("single");
-		Transform turret = Play.Child(GameObject.Find("turret bot(Clone)"), "turret").transform;
+		Transform turret = Play.Child(GameObject.Find("turret bot"), "turret").transform;
 		Play.Frames(10);
 		Assert.Equal(22f, turret.rotation.eulerAngles.y, 2);
 		Assert.True(Play.Until(() => Play.Count("turret bullet(Clone)") == 1, 5));
