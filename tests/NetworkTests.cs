@@ -65,19 +65,37 @@ public class NetworkTests {
 	}
 
 	[Fact]
-	public void TheServerCleansUpAfterALeaverAndAClientThatLosesTheServerReturnsToTheMenu() {
+	public void AShipFlownOnOnePeerStandsWhereItStoppedOnTheOtherEvenForANewcomer() {
 		using (Remote host = Host(out int port)) {
+			host.Send("axis Vertical 1", "frames 30", "axis Vertical 0", "frames 20");
+			Assert.Contains("textmesh name (0.0, 0.0, 5.8): Alice", host.Screen());
 			Join(port);
-			Assert.True(host.Shows(line => Tag(line, "Bob")));
-			GUI.Click("Disconnect");
-			Assert.True(Play.Until(() => Play.Shows("label: Normal")));
-			Assert.True(host.Shows(line => line == "label: Connections: 0"));
-			Assert.DoesNotContain(host.Screen(), line => Tag(line, "Bob"));
-			Join(port);
+			Assert.True(Play.Until(() => Play.Shows("textmesh name (0.0, 0.0, 5.8): Alice")));
+			Input.SetAxis("Vertical", 1);
+			Play.Frames(30);
+			Input.SetAxis("Vertical", 0);
+			Play.Frames(20);
+			Assert.True(host.Shows(line => line == "textmesh name (0.0, 0.0, 5.8): Bob"));
 		}
-		Assert.True(Play.Until(() => Play.Shows("label: Normal")));
+	}
+
+	[Fact]
+	public void TheServerCleansUpAfterALeaverAndAClientThatLosesTheServerReturnsToTheMenu() {
+		string printed = Play.Printed(() => {
+			using (Remote host = Host(out int port)) {
+				Join(port);
+				Assert.True(host.Shows(line => Tag(line, "Bob")));
+				GUI.Click("Disconnect");
+				Assert.True(Play.Until(() => Play.Shows("label: Normal")));
+				Assert.True(host.Shows(line => line == "label: Connections: 0"));
+				Assert.DoesNotContain(host.Screen(), line => Tag(line, "Bob"));
+				Join(port);
+			}
+			Assert.True(Play.Until(() => Play.Shows("label: Normal")));
+		});
 		Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
 		Assert.Null(GameObject.Find("ship(Clone)"));
+		Assert.DoesNotContain("Exception", printed);
 	}
 
 	[Fact]

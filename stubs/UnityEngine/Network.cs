@@ -118,6 +118,8 @@ namespace UnityEngine {
 			listener?.Stop();
 			listener = null;
 			connecting = null;
+			// What is left of the session is no one's here; views that were not network-instantiated stay player 0's.
+			foreach (NetworkView v in PlayerLoop.All<NetworkView>()) if (v.viewID != 0) v.owner = -1;
 			me = 0;
 			peerType = NetworkPeerType.Disconnected;
 			if (was) inbox.Enqueue(() => PlayerLoop.Broadcast("OnDisconnectedFromServer", NetworkDisconnection.Disconnected));
@@ -156,6 +158,13 @@ namespace UnityEngine {
 		public static void DestroyPlayerObjects(NetworkPlayer player) {
 			foreach (NetworkView v in PlayerLoop.All<NetworkView>().ToList())
 				if (v.viewID != 0 && v.owner == player.index && v.transform.parent == null) Destroy(v.gameObject);
+		}
+
+		/// <summary>At the end of a frame the owner's peer sends where each of its network-instantiated objects stands.</summary>
+		internal static void SendState() {
+			if (!isServer && peerType != NetworkPeerType.Client) return;
+			List<NetworkView> mine = PlayerLoop.All<NetworkView>().Where(v => v.viewID != 0 && v.isMine).ToList();
+			if (mine.Count > 0) SendAll(null, w => { foreach (NetworkView v in mine) WriteState(w, v.viewID, v.transform.localPosition, v.transform.localRotation); });
 		}
 
 		/// <summary>Handles at the start of a frame, on the loop's thread, what has arrived.</summary>
@@ -209,6 +218,12 @@ namespace UnityEngine {
 					case 'D':
 						int view = r.ReadInt32();
 						Post(peer, () => { Kill(view); SendAll(peer, w => WriteDestroy(w, view)); });
+						break;
+					case 'S':
+						int moved = r.ReadInt32();
+						Vector3 position = ReadVector(r);
+						Quaternion rotation = ReadRotation(r);
+						Post(peer, () => { Place(moved, position, rotation); SendAll(peer, w => WriteState(w, moved, position, rotation)); });
 						break;
 					case 'R':
 						int target = r.ReadInt32();
@@ -297,6 +312,14 @@ namespace UnityEngine {
 			spawned.RemoveAll(s => s.view == view);
 		}
 
+		/// <summary>Sets a copy where its owner's peer has it (a child's place is in its parent).</summary>
+		static void Place(int view, Vector3 position, Quaternion rotation) {
+			NetworkView v = Find(view);
+			if (v == null) return;
+			v.transform.localPosition = position;
+			v.transform.localRotation = rotation;
+		}
+
 		static void Call(int view, string name, object[] args) {
 			NetworkView v = Find(view);
 			if (v == null) return;
@@ -326,16 +349,22 @@ namespace UnityEngine {
 			w.Write('I');
 			w.Write(s.prefab);
 			WriteVector(w, s.position);
-			w.Write(s.rotation.x); w.Write(s.rotation.y); w.Write(s.rotation.z); w.Write(s.rotation.w);
+			WriteRotation(w, s.rotation);
 			w.Write(s.owner); w.Write(s.view);
 		}
 
 		static Spawned ReadSpawn(BinaryReader r) {
 			return new Spawned {
-				prefab = r.ReadString(), position = ReadVector(r),
-				rotation = new Quaternion(r.ReadSingle(), r.ReadSingle(), r.ReadSingle(), r.ReadSingle()),
+				prefab = r.ReadString(), position = ReadVector(r), rotation = ReadRotation(r),
 				owner = r.ReadInt32(), view = r.ReadInt32()
 			};
+		}
+
+		static void WriteState(BinaryWriter w, int view, Vector3 position, Quaternion rotation) {
+			w.Write('S');
+			w.Write(view);
+			WriteVector(w, position);
+			WriteRotation(w, rotation);
 		}
 
 		static void WriteDestroy(BinaryWriter w, int view) {
@@ -366,5 +395,7 @@ namespace UnityEngine {
 
 		static void WriteVector(BinaryWriter w, Vector3 v) { w.Write(v.x); w.Write(v.y); w.Write(v.z); }
 		static Vector3 ReadVector(BinaryReader r) { return new Vector3(r.ReadSingle(), r.ReadSingle(), r.ReadSingle()); }
+		static void WriteRotation(BinaryWriter w, Quaternion q) { w.Write(q.x); w.Write(q.y); w.Write(q.z); w.Write(q.w); }
+		static Quaternion ReadRotation(BinaryReader r) { return new Quaternion(r.ReadSingle(), r.ReadSingle(), r.ReadSingle(), r.ReadSingle()); }
 	}
 }

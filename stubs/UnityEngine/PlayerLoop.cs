@@ -20,7 +20,7 @@ namespace UnityEngine {
 			return root;
 		}
 
-		/// <summary>One frame: network in, Start, FixedUpdate, physics, Update, OnGUI, destroys and loads.</summary>
+		/// <summary>One frame: network in, Start, FixedUpdate, physics, Update, OnGUI, state out, destroys and loads.</summary>
 		public static void Frame() {
 			Input.NextFrame();
 			GUI.NextFrame();
@@ -33,6 +33,7 @@ namespace UnityEngine {
 			Physics.Step();
 			Broadcast("Update");
 			Broadcast("OnGUI");
+			Network.SendState();
 			Object.FlushDestroys();
 			Application.FlushLoad();
 		}
