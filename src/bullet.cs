@@ -21,8 +21,8 @@ public class bullet : MonoBehaviour {
 
 	void OnCollisionEnter(Collision collision) {
 		hits--;
-		// The hit object must have a health component or this line throws.
-		collision.gameObject.GetComponent<health>().hp -= 1;
+		// Takes one hp from the hit object where it has health.
+		if (collision.gameObject.GetComponent<health>() != null) collision.gameObject.GetComponent<health>().hp -= 1;
 		Destroy(gameObject);
 	}
 

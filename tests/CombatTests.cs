@@ -81,6 +81,10 @@ public class CombatTests {
 			Assert.Equal(0, Play.Count("bullet(Clone)"));
 			for (int i = 0; i < 5; i++) Fire("Fire1", 21);
 			Play.Frames(60);
+			new GameObject("rock").AddComponent<Collider>().transform.position = new Vector3(0.5f, 0, 10);
+			int flying = Play.Count("bullet(Clone)");
+			Fire("Fire1", 40);
+			Assert.Equal(flying, Play.Count("bullet(Clone)"));
 		});
 		Assert.True(bot == null);
 		Assert.Equal(1, Play.Count("explosion effect(Clone)"));
