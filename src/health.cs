@@ -66,9 +66,10 @@ public class health : MonoBehaviour
 		}
 		
 		
-		// Runs on every peer, so each one spawns its own explosion.
+		// Runs on every peer, so each one spawns its own explosion; the owning peer of an online
+		// player spawns its one as it respawns the ship.
 		if (hp <= 0) {
-			Instantiate (explosion, transform.position, transform.rotation);
+			if (!player || !online || !networkView.isMine) Instantiate (explosion, transform.position, transform.rotation);
 			hp = 0;
 			if (!player) {
 				if (afterdeath) {

@@ -120,7 +120,7 @@ public class CombatTests {
 		Shield(ship).power = 40;
 		life.hp = 0;
 		Play.Frames(1);
-		Assert.Equal(2, Play.Count("explosion(Clone)"));
+		Assert.Equal(1, Play.Count("explosion(Clone)"));
 		Assert.Equal(9, life.lives);
 		Assert.Equal(Vector3.zero, ship.transform.position);
 		Assert.Equal(100f, Shield(ship).power, 0);
