@@ -72,6 +72,10 @@ public class turretscript : MonoBehaviour {
 	
 					Attack();
 				}
+				else
+				{
+					player=null;
+				}
 			}
 		
 		
@@ -104,9 +108,7 @@ public class turretscript : MonoBehaviour {
 					transform.LookAt(hit.collider.gameObject.GetComponent<multiplayercontroller>().gameObject.transform.position);
 					if (moving)
 					{	
-						// player is still null here because it is set a few lines later, so
-						// GhostAI receives null from this line.
-						father.GetComponent<GhostAI>().player=player;
+						father.GetComponent<GhostAI>().player=hit.collider.gameObject;
 					}
 					
 					

@@ -16,6 +16,10 @@ public class WorldTests {
 		Assert.Equal(1, Play.Count("turret bullet(Clone)"));
 		Play.Frames(1);
 		Assert.Equal(2, Play.Count("turret bullet(Clone)"));
+		foreach (turretbullet shot in PlayerLoop.All<turretbullet>()) Object.Destroy(shot.gameObject);
+		GameObject.Find("ship").transform.position = new Vector3(200, 0, 0);
+		Play.Frames(3);
+		Assert.Equal(184f, turret.rotation.eulerAngles.y, 2);
 	}
 
 	[Fact]
