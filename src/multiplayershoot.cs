@@ -145,8 +145,6 @@ public class multiplayershoot : MonoBehaviour {
 							line.SetPosition(0, Aim.position);
 							line.SetPosition(1, hit.point);
 							
-							// The line is only updated when the ray hits something, so a miss
-							// leaves the previous endpoint drawn.
 							networkView.RPC("Draw", RPCMode.Others, hit.point);
 							if (hit.collider.gameObject.GetComponent<Energy>()!=null)
 							{
@@ -158,6 +156,18 @@ public class multiplayershoot : MonoBehaviour {
 							}
 							
 						}
+						else
+						{
+							// A miss draws no beam, here and on the other peers.
+							Draw(Vector3.zero);
+							networkView.RPC("Draw", RPCMode.Others, Vector3.zero);
+						}
+						}
+						else
+						{
+							// Without power the beam goes off, here and on the other peers.
+							Draw(Vector3.zero);
+							networkView.RPC("Draw", RPCMode.Others, Vector3.zero);
 						}
 					}
 					else

@@ -76,6 +76,11 @@ public class ShipTests {
 		Assert.Equal(new[] { new Vector3(0, 0, 1), new Vector3(0, 0, 7.5f) }, line.positions);
 		Play.Frames(1);
 		Assert.Equal(new[] { new Vector3(0, 0, 1), new Vector3(0, 0, 1) }, line.positions);
+		Input.Hold("Fire2", true);
+		Play.Frames(2);
+		field.transform.parent.position = new Vector3(50, 0, 10);
+		Play.Frames(2);
+		Assert.Equal(new[] { new Vector3(0, 0, 1), new Vector3(0, 0, 1) }, line.positions);
 	}
 
 	[Fact]
