@@ -38,6 +38,8 @@ public class spriteanimation : MonoBehaviour {
 	
 	private int time;
 	
+	private int playing;
+	
 	
 	
 	// Use this for initialization
@@ -56,11 +58,12 @@ public class spriteanimation : MonoBehaviour {
 	
 	/// <summary>
 	/// Setting breakanim to 1 and waiting a frame stops any running loop before this one resets the
-	/// flag and starts.
+	/// flag and starts; one that is still waiting stops as soon as it sees a newer animation playing.
 	/// </summary>
 	public IEnumerator PlayAnim(int num, bool loop)
 	{
 		Debug.Log("starting newanim");
+		int anim=++playing;
 		breakanim=1;
 		yield return new WaitForEndOfFrame();
 		
@@ -68,6 +71,10 @@ public class spriteanimation : MonoBehaviour {
 		
 		Debug.Log("Animated");
 		breakanim=0;
+		// The animation's frames follow those of the animations before it on the sheet of length
+		// frames.
+		int first=0;
+		for (int i=0; i<num; i++) first+=anims[i];
 		if (loop)
 		{
 			while(true)
@@ -77,18 +84,18 @@ public class spriteanimation : MonoBehaviour {
 				for (int x=0;x<anims[num];x++)
 				{
 
-				if (breakanim==1)
+				if (breakanim==1 || anim!=playing)
 				{
 					break;
 				}
 
 
 				
-					renderer.material.mainTextureOffset=new Vector2(x, 1);
+					renderer.material.mainTextureOffset=new Vector2((float)(first+x)/length, 1);
 				
 					yield return new WaitForEndOfFrame();
 				}
-				if (breakanim==1)
+				if (breakanim==1 || anim!=playing)
 				{
 					break;
 				}
@@ -98,11 +105,11 @@ public class spriteanimation : MonoBehaviour {
 		{
 			for (int x=0;x<anims[num];x++)
 			{
-				if (breakanim==1)
+				if (breakanim==1 || anim!=playing)
 				{
 					break;
 				}
-			      renderer.material.mainTextureOffset=new Vector2(x, 1);
+			      renderer.material.mainTextureOffset=new Vector2((float)(first+x)/length, 1);
 				
 				yield return new WaitForSeconds(0.05f);
 			}

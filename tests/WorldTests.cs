@@ -86,10 +86,14 @@ public class WorldTests {
 		Assert.Equal(12, sprite.length);
 		IEnumerator anim = sprite.PlayAnim(1, false);
 		for (int i = 0; i < 4; i++) anim.MoveNext();
-		Assert.Equal(2f, material.mainTextureOffset.x);
+		Assert.Equal(0.5f, material.mainTextureOffset.x);
 		Assert.IsType<WaitForSeconds>(anim.Current);
-		sprite.breakanim = 1;
+		IEnumerator next = sprite.PlayAnim(0, true);
+		next.MoveNext();
+		next.MoveNext();
 		Assert.False(anim.MoveNext());
+		sprite.breakanim = 1;
+		Assert.False(next.MoveNext());
 	}
 
 	[Fact]
