@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Spawns a local bullet each time Fire1 is pressed.
+/// Spawns a local bullet each time Fire1 is pressed after the reload.
 /// </summary>
 public class Shoot : MonoBehaviour {
 
@@ -13,8 +13,15 @@ public class Shoot : MonoBehaviour {
 
 	public Transform player;
 
+	private bool fire;
+
 	void Start () {
 	
+	}
+
+	void Update () {
+		// A press is kept for the next physics step, which may come in another frame.
+		if(Input.GetButtonDown("Fire1")) fire = true;
 	}
 
 	void FixedUpdate () {
@@ -22,10 +29,12 @@ public class Shoot : MonoBehaviour {
 		if(time != -1)time ++;
 		if(time > reload) time = -1;
 	
-		if(Input.GetButtonDown("Fire1")){
+		// A press fires once the reload is over.
+		if(fire && time == -1){
 			time = 0;
 			Instantiate(this.bullet, transform.position, player.rotation);
 		}
+		fire = false;
 
 	}
 }

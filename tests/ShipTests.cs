@@ -98,6 +98,6 @@ public class ShipTests {
 		Play.Start("single");
 		Hold("Fire1", 5);
 		Assert.Equal(1, Play.Count("bullet(Clone)"));
-		Assert.Equal(2f + 4 * 0.28f, GameObject.Find("bullet(Clone)").transform.position.z, 3);
+		Assert.Equal(2f + 3 * 0.28f, GameObject.Find("bullet(Clone)").transform.position.z, 3);
 	}
 }
