@@ -35,6 +35,7 @@ public class mobhealth : MonoBehaviour {
 		if (this.transform.position.y >250) {
 			Destroy (this.gameObject);
 			GameObject.Find("chatsystem(Clone)").GetComponent<ObjectManager>().objects.Remove(gameObject); //removing from array
+			return;
 			}
 		// Death sends the mob to y = 300 instead of destroying it, so it is not pinned back to the
 		// play plane.

@@ -32,7 +32,7 @@ class playeruchet : MonoBehaviour {
 		names.Add(name);
 		Debug.Log("Added name"+name);
 		Debug.Log(players[players.Count-1].transform.position+name);
-		texts.Add(Network.Instantiate(textex, players[players.Count-1].transform.position, Quaternion.EulerRotation(90,0,0), 900) as GameObject);
+		texts.Add(Network.Instantiate(textex, players[players.Count-1].transform.position, Quaternion.Euler(90,0,0), 900) as GameObject);
 	}
 	
 	/// <summary>
@@ -45,10 +45,9 @@ class playeruchet : MonoBehaviour {
 		Network.Destroy(texts[i-1]);
 		texts.RemoveAt(i-1);
 
-		for (int a=0;a<players.Count;a++)
+		for (int a=i-1;a<players.Count;a++)
 		{
-			// Every remaining player's myId is decremented, including those before the removed
-			// index.
+			// Each player after the removed one moves down one id.
 			players[a].GetComponent<multiplayercontroller>().myId--;
 		}
 	}

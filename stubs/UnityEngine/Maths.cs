@@ -74,7 +74,7 @@ namespace UnityEngine {
 		}
 
 		/// <summary>Degrees, applied in the engine's order: z, then x, then y.</summary>
-		internal static Quaternion Euler(float x, float y, float z) {
+		public static Quaternion Euler(float x, float y, float z) {
 			return Axis(y, 0, 1, 0) * Axis(x, 1, 0, 0) * Axis(z, 0, 0, 1);
 		}
 
