@@ -72,7 +72,8 @@ public class health : MonoBehaviour
 			if (!player || !online || !networkView.isMine) Instantiate (explosion, transform.position, transform.rotation);
 			hp = 0;
 			if (!player) {
-				if (afterdeath) {
+				// Only the owning peer takes the linked hp, so it is taken once.
+				if (afterdeath && networkView.isMine) {
 					damageafterdeath.hp--;
 				}
 				Network.Destroy (this.gameObject);

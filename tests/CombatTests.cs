@@ -134,6 +134,20 @@ public class CombatTests {
 	}
 
 	[Fact]
+	public void AnotherPeersDeadObjectTakesNoHpFromItsLink() {
+		GameObject ship = Play.Host("Alice");
+		health part = Play.Spawn(Scenes.ship, 0, 30).GetComponent<health>();
+		part.networkView.owner = 2;
+		part.player = false;
+		part.afterdeath = true;
+		part.damageafterdeath = ship.GetComponent<health>();
+		Play.Frames(1);
+		part.hp = 0;
+		Play.Frames(1);
+		Assert.Equal(900, ship.GetComponent<health>().hp);
+	}
+
+	[Fact]
 	public void OfflineDeathReloadsTheLevelAndTheHudShowsHpAndKills() {
 		Play.Start("single");
 		GameObject ship = GameObject.Find("ship");
