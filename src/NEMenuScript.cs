@@ -35,7 +35,7 @@ public class RandomEventScript : MonoBehaviour {
 	/// Starts at 1900 so the first wave arrives after about 100 steps instead of the full spawn
 	/// period.
 	/// </summary>
-	private int time2 = 1900;
+	private int spawntime = 1900;
 
 	private int time;
 
@@ -62,9 +62,9 @@ public class RandomEventScript : MonoBehaviour {
 
 		if(Network.isServer){
 
-			time2 ++;
-			if(time2 > spawnperiod){
-				time2 = 0;
+			spawntime ++;
+			if(spawntime > spawnperiod){
+				spawntime = 0;
 				// Each wave is 50 bots of the current stage; stage stops rising at maxstage.
 				spawnb1.Spawn(50, stage);
 				stage ++;
