@@ -53,8 +53,8 @@ public class HugeAsteroid : MonoBehaviour {
 		if( rigidbody.velocity.z > 100 || rigidbody.velocity.x >100) rigidbody.velocity = Vector3.zero;
 	}
 
-	public void damage(health sd){
-		sd.hp --;
-		Instantiate(explosion, sd.gameObject.transform.position, transform.rotation);
+	public void damage(health target){
+		target.hp --;
+		Instantiate(explosion, target.gameObject.transform.position, transform.rotation);
 	}
 }

@@ -108,18 +108,18 @@ public class minescript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Called by the ship it hit; sd is that ship's health.
+	/// Called by the ship it hit; target is that ship's health.
 	/// </summary>
-	public void damage (health sd)
+	public void damage (health target)
 	{
-		sd.hp--;
-		if (sd.gameObject.networkView.isMine) {
+		target.hp--;
+		if (target.gameObject.networkView.isMine) {
 			// Rewards only when hp lands exactly on 0.
-			if (sd.hp == 0 && !mob ) {	
+			if (target.hp == 0 && !mob ) {	
 				GameObject.Find ("kills").GetComponent<killcounter> ().kills = GameObject.Find ("kills").GetComponent<killcounter> ().kills - 1;
 				PlayerPrefs.SetInt ("money", PlayerPrefs.GetInt ("money") - 15);
 			}
-		} else if (sd.hp == 0 && !mob) {	
+		} else if (target.hp == 0 && !mob) {	
 			GameObject.Find ("kills").GetComponent<killcounter> ().kills = GameObject.Find ("kills").GetComponent<killcounter> ().kills + 1;
 			PlayerPrefs.SetInt ("money", PlayerPrefs.GetInt ("money") + 30);		
 		}

@@ -58,15 +58,15 @@ public class multiplayerbullet : MonoBehaviour
 	/// <summary>
 	/// Called by the ship it hit. Hitting your own ship to 0 costs 15 money.
 	/// </summary>
-	public void damage (health sd)
+	public void damage (health target)
 	{
-		sd.hp--;
-		if (sd.gameObject.networkView.isMine) {
-			if (sd.hp == 0) {	
+		target.hp--;
+		if (target.gameObject.networkView.isMine) {
+			if (target.hp == 0) {	
 				GameObject.Find ("kills").GetComponent<killcounter> ().kills = GameObject.Find ("kills").GetComponent<killcounter> ().kills - 1;
 				PlayerPrefs.SetInt ("money", PlayerPrefs.GetInt ("money") - 15);
 			}
-		} else if (sd.hp == 0) {	
+		} else if (target.hp == 0) {	
 			GameObject.Find ("kills").GetComponent<killcounter> ().kills = GameObject.Find ("kills").GetComponent<killcounter> ().kills + 1;
 			PlayerPrefs.SetInt ("money", PlayerPrefs.GetInt ("money") + 30);		
 		}

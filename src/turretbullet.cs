@@ -105,11 +105,11 @@ public class turretbullet : MonoBehaviour {
 		Destroy(gameObject);
 	}
 	
-	public void damage(health sd)
+	public void damage(health target)
 	{
-		sd.hp--;
+		target.hp--;
 		
-		Instantiate(explosion, sd.gameObject.transform.position, transform.rotation);
+		Instantiate(explosion, target.gameObject.transform.position, transform.rotation);
 		
 		
 			Destroy(gameObject);
