@@ -11,8 +11,8 @@ public class mobhealth : MonoBehaviour {
 	public energyfield pole;
 	bool add = true;
 	
-	public void damage(int g){
-		this.health-=g;
+	public void damage(int d){
+		this.health-=d;
 	}
 	
 	void Start () {
