@@ -20,16 +20,16 @@ public class buttonsystem12 : MonoBehaviour {
 	
 	}
 	/// <summary>
-	/// num1 and num2 are 1-based and inclusive: Show(2, 4) affects indexes 1 to 3.
+	/// first and last are 1-based and inclusive: Show(2, 4) affects indexes 1 to 3.
 	/// </summary>
-	public void Show(int num1, int num2){
+	public void Show(int first, int last){
 	
-	for(int i = num1 -1; i < num2 ; i ++){
+	for(int i = first -1; i < last ; i ++){
 		button[i].Show();
 	}
 }
-public void Hide (int num1, int num2){
-	for(int i = num1-1; i < num2; i++){
+public void Hide (int first, int last){
+	for(int i = first-1; i < last; i++){
 		button[i].Hide();
 	}
 }
