@@ -39,10 +39,8 @@ public class interfacescript : MonoBehaviour
 		}
 	
 	public string GetUpgradeInfo(string UpgradeName){ //information
-		string name;
 		// Joins the name, the level and level*200 with spaces between them.
-		name = UpgradeName+" "+PlayerPrefs.GetInt(UpgradeName)+" "+PlayerPrefs.GetInt(UpgradeName)*200;
-		return name;
+		return UpgradeName+" "+PlayerPrefs.GetInt(UpgradeName)+" "+PlayerPrefs.GetInt(UpgradeName)*200;
 	}
 	
 	/// <summary>
