@@ -21,8 +21,6 @@ public Transform folow;
 	}
 	
 	void FixedUpdate () {
-		// The starting value is always overwritten below.
-		Vector3 targetPos = Vector3.zero;
         if (FollowX)
         {
             x = folow.transform.position.x;
@@ -36,8 +34,6 @@ public Transform folow;
             z = folow.transform.position.z;
         }
  
-        targetPos = new Vector3(x, y, z);
- 
-        transform.position = targetPos;
+        transform.position = new Vector3(x, y, z);
 	}
 }
