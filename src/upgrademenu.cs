@@ -29,12 +29,8 @@ public class upgrademenu : MonoBehaviour {
 	{
 		if (acting)
 		{
-			// Only the last rectangle, covering the whole screen, is used.
-			Rect r=new Rect(500, Screen.height, 200, 300);
-			
-			r=new Rect(0, 0, Screen.width, Screen.height);
-			
-			r=GUI.Window(0, r, UpgradeWindow, "Menu");
+			// The window covers the whole screen.
+			GUI.Window(0, new Rect(0, 0, Screen.width, Screen.height), UpgradeWindow, "Menu");
 		}
 	}
 	
